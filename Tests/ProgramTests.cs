@@ -24,6 +24,7 @@ namespace Tests
         [InlineData("005_RaceConditionIncrementCorrectedS", "2000000", "2000000")]
         [InlineData("013_RaceConditionIncrementCorrected3", "2000000", "2000000")]
         [InlineData("021_RaceConditionIncrementCorrected2", "2000000", "2000000")]
+        [InlineData("007_ThreadSafeWrapper", "Работа закончена")]
         [InlineData("009_ManualResetEventDemo", "Получил.", "Получил.")]
         [InlineData("014_AutoResetEventDemo", "Получил.", "Ждал 5 секунд, ничего не получил.")]
         [InlineData("011_ImmutabilityIntroduction")]

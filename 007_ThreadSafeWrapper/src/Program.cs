@@ -8,6 +8,7 @@ namespace ThreadSafeWrapper
         private static void Main(string[] args)
         {
             var nonThreadSafeAndBuggyClass = new NonThreadSafeAndBuggyClass();
+            var workerThreadSafe = new WorkerThreadSafe(nonThreadSafeAndBuggyClass);
 
             // Start gate: each thread signals, then waits until all 20 have started, so their
             // calls begin together.
@@ -24,7 +25,7 @@ namespace ThreadSafeWrapper
                     // Every thread uses keys 0 to 2999, so threads contend for the same keys.
                     for (var j = 0; j < 3000; j++)
                     {
-                        nonThreadSafeAndBuggyClass.DoWork(j);
+                        workerThreadSafe.DoWork(j);
                     }
 
                     allThreadsQuitEvent.Signal();
