@@ -138,6 +138,14 @@ namespace Tests
         }
 
         [Fact]
+        public void IndependentExecutionPrintsHundredFactorials()
+        {
+            using var run = new ProgramRun("015_IndependentExecution");
+            Assert.Equal(0, run.WaitForExit());
+            Assert.Equal(Enumerable.Repeat(Factorial(3000), 100), run.Lines);
+        }
+
+        [Fact]
         public void ThreadPoolThrottlingStartsWorkUntilEnter()
         {
             using var run = new ProgramRun("016_ThreadPoolThrottling");

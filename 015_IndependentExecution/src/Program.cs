@@ -3,10 +3,11 @@ namespace IndependentExecution
     class Program
     {
         /// <summary>
-        /// Empty entry point: no WorkerStupid is built, so running the program does nothing.
+        /// Builds a WorkerStupid over a NumberCruncherFactory and runs its hundred crunches.
         /// </summary>
         static void Main(string[] args)
         {
+            new WorkerStupid(new NumberCruncherFactory()).DoWork();
         }
     }
 }

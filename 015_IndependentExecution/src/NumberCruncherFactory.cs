@@ -1,0 +1,10 @@
+namespace IndependentExecution
+{
+    class NumberCruncherFactory : INumberCruncherFactory
+    {
+        public INumberCruncher Create()
+        {
+            return new NumberCruncher();
+        }
+    }
+}
