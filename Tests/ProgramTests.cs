@@ -18,6 +18,16 @@ namespace Tests
             return result.ToString();
         }
 
+        /// <summary>Runs the program, presses Enter after the given hold, and gives its lines once it ends with 0.</summary>
+        private static string[] LinesAfterEnter(string program, int holdMilliseconds = 0)
+        {
+            using var run = new ProgramRun(program);
+            Thread.Sleep(holdMilliseconds);
+            run.Enter();
+            Assert.Equal(0, run.WaitForExit());
+            return run.Lines;
+        }
+
         [Theory]
         [InlineData("002_RaceConditionIncrementCorrectedA", "2000000", "2000000")]
         [InlineData("004_RaceConditionIncrementCorrected1", "2000000", "2000000")]
@@ -31,10 +41,7 @@ namespace Tests
         [InlineData("018_MultithreadingSeminar")]
         public void ProgramPrintsItsResultAndEndsAfterEnter(string program, params string[] expected)
         {
-            using var run = new ProgramRun(program);
-            run.Enter();
-            Assert.Equal(0, run.WaitForExit());
-            Assert.Equal(expected, run.Lines);
+            Assert.Equal(expected, LinesAfterEnter(program));
         }
 
         [Fact]
@@ -57,11 +64,7 @@ namespace Tests
         [Fact]
         public void ThreadPoolDemoGetsSignalOrTimeout()
         {
-            using var run = new ProgramRun("003_ThreadPoolDemo");
-            Thread.Sleep(1000);
-            run.Enter();
-            Assert.Equal(0, run.WaitForExit());
-            Assert.Contains(Assert.Single(run.Lines), new[] { "Получили сигнал", "Тайм-аут" });
+            Assert.Contains(Assert.Single(LinesAfterEnter("003_ThreadPoolDemo", 1000)), new[] { "Получили сигнал", "Тайм-аут" });
         }
 
         [Fact]
@@ -113,10 +116,7 @@ namespace Tests
         [Fact]
         public void AsyncLoggerSampleWritesEveryMessageInOrderThenRate()
         {
-            using var run = new ProgramRun("010_AsyncLoggerSample");
-            run.Enter();
-            Assert.Equal(0, run.WaitForExit());
-            var lines = run.Lines;
+            var lines = LinesAfterEnter("010_AsyncLoggerSample");
             Assert.True(lines.Length > 1);
             Assert.StartsWith("Скорость (сообщения/сек.): ", lines[^1]);
             for (int i = 0; i < lines.Length - 1; i++)
@@ -148,11 +148,7 @@ namespace Tests
         [Fact]
         public void ThreadPoolThrottlingStartsWorkUntilEnter()
         {
-            using var run = new ProgramRun("016_ThreadPoolThrottling");
-            Thread.Sleep(2000);
-            run.Enter();
-            Assert.Equal(0, run.WaitForExit());
-            Assert.Contains(run.Lines, line => Regex.IsMatch(line, @"^Начинаю работу на потоке \d+$"));
+            Assert.Contains(LinesAfterEnter("016_ThreadPoolThrottling", 2000), line => Regex.IsMatch(line, @"^Начинаю работу на потоке \d+$"));
         }
 
         [Fact]
@@ -166,12 +162,9 @@ namespace Tests
         [Fact]
         public void TimerSampleTicksUntilEnter()
         {
-            using var run = new ProgramRun("019_TimerSample");
-            Thread.Sleep(3500);
-            run.Enter();
-            Assert.Equal(0, run.WaitForExit());
-            Assert.True(run.Lines.Length >= 2);
-            Assert.All(run.Lines, line => Assert.Equal("Таймер сработал.", line));
+            var lines = LinesAfterEnter("019_TimerSample", 3500);
+            Assert.True(lines.Length >= 2);
+            Assert.All(lines, line => Assert.Equal("Таймер сработал.", line));
         }
 
         [Fact]
@@ -179,8 +172,10 @@ namespace Tests
         {
             using var run = new ProgramRun("020_CreatingThreads");
             Assert.Equal(0, run.WaitForExit());
-            Assert.True(run.Lines.Length >= 2);
-            Assert.All(run.Lines, line => Assert.Equal(Factorial(15000), line));
+            var lines = run.Lines;
+            var expected = Factorial(15000);
+            Assert.True(lines.Length >= 2);
+            Assert.All(lines, line => Assert.Equal(expected, line));
         }
 
         [Fact]
