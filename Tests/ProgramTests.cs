@@ -10,10 +10,10 @@ namespace Tests
 {
     public class ProgramTests
     {
-        private static string Factorial(int bound)
+        private static string Factorial(int n)
         {
             BigInteger result = 1;
-            for (int i = 2; i < bound; i++)
+            for (int i = 2; i <= n; i++)
                 result *= i;
             return result.ToString();
         }
@@ -142,7 +142,7 @@ namespace Tests
         {
             using var run = new ProgramRun("015_IndependentExecution");
             Assert.Equal(0, run.WaitForExit());
-            Assert.Equal(Enumerable.Repeat(Factorial(3000), 100), run.Lines);
+            Assert.Equal(Enumerable.Repeat(Factorial(2999), 100), run.Lines);
         }
 
         [Fact]
@@ -173,7 +173,7 @@ namespace Tests
             using var run = new ProgramRun("020_CreatingThreads");
             Assert.Equal(0, run.WaitForExit());
             var lines = run.Lines;
-            var expected = Factorial(15000);
+            var expected = Factorial(14999);
             Assert.True(lines.Length >= 2);
             Assert.All(lines, line => Assert.Equal(expected, line));
         }
