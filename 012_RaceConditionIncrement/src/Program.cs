@@ -25,15 +25,13 @@ namespace RaceConditionIncrement
 
             List<Thread> threads = new List<Thread>();
 
-            // Must match THREADS_TO_LAUNCH, or the countdown never reaches zero and every thread
-            // waits forever.
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < THREADS_TO_LAUNCH; i++)
             {
                 
-                Thread thread1 = new Thread(() =>
+                Thread thread = new Thread(() =>
                 {
                     SignalAndWaitUntilRaceConditionChancesAreHigh();
-                    for (int xx = 0; xx < 1000000/10; xx++)
+                    for (int j = 0; j < 100000; j++)
                     {
                         // Not atomic: read, add and write can interleave between threads, so
                         // increments are lost and the total can fall short of the expected value.
@@ -41,9 +39,9 @@ namespace RaceConditionIncrement
                     }
                 });
 
-                thread1.Start();
+                thread.Start();
 
-                threads.Add(thread1);
+                threads.Add(thread);
 
             }
 
