@@ -24,13 +24,13 @@ namespace TimerSample
                     // Re-arms one second after the half-second pause, with an infinite period, so
                     // ticks never overlap; throws ObjectDisposedException if Dispose ran
                     // meanwhile.
-                    this._timer.Change(TimeSpan.FromSeconds(1), TimeSpan.FromMilliseconds(-1));
+                    this._timer.Change(TimeSpan.FromSeconds(1), Timeout.InfiniteTimeSpan);
                 }
                 catch (ObjectDisposedException)
                 {
                     // Перехватываем и игнорируем исключение ObjectDisposedException, которое может возникнуть, если таймер уже освобождён.
                 }
-            }, null, TimeSpan.FromSeconds(1), TimeSpan.FromMilliseconds(-1));
+            }, null, TimeSpan.FromSeconds(1), Timeout.InfiniteTimeSpan);
         }
 
         // Занимаемся освобождением ресурсов внутренним образом.
