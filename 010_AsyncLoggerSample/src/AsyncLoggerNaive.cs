@@ -64,8 +64,7 @@ namespace AsyncLoggerSample
                 {
                     while (_messagesToLog.Count > 0)
                     {
-                        string messageToLogCache = _messagesToLog.Dequeue();
-                        _synchronousLogger.LogMessage(messageToLogCache);
+                        _synchronousLogger.LogMessage(_messagesToLog.Dequeue());
                         // Updated under the same lock as the dequeue, so MessagesLogged never
                         // counts a message before it is written.
                         _messagesLoggedInSession++;
